@@ -1,0 +1,4 @@
+namespace Melnovan.CBrush
+{
+    delegate void BrushListEventHandler(object sender, BrushListEventArgs arg);
+}

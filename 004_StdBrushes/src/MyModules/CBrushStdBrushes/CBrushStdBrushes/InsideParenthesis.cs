@@ -1,0 +1,84 @@
+using System.Text;
+
+namespace Melnovan.CBrush
+{
+    ///
+    public class
+    InsideParenthesisBrush : SimpleBrush
+    {
+	///
+	public override string
+	GetDescription()
+	{
+	    return "「" + left + " " + right + "」の内側に空白を入れます。";
+	}
+
+	///
+	protected override string
+	Convert(string body)
+	{
+	    StringBuilder sb = new StringBuilder();
+	    bool redHanded = false;
+	    int extra = 0;
+	    char prev = (char) '\n';
+	    foreach (char c0 in body) {
+		char c = redHanded && ' ' <= c0 ? '\r' : c0;
+		if (c == ' ') {
+		    extra++;
+		    continue;
+		}
+		if (c == '\n') {
+		    extra = 0;
+		    sb.Append(c);
+		    prev = c;
+		    continue;
+		}
+		if (c == right) {
+		    if (extra > 0) {
+			sb.Append(' ', extra);
+			extra = 0;
+		    }
+		    else if (prev != '\n') {
+			sb.Append(' ');
+		    }
+		    sb.Append(c);
+		    prev = c;
+		    continue;
+		}
+		if (extra > 0) {
+		    sb.Append(' ', extra);
+		    extra = 0;
+		}
+		else if (prev == left) {
+		    sb.Append(' ');
+		}
+		sb.Append(c0);
+		switch (c) {
+		case '\x0f':
+		    redHanded = true;
+		    break;
+		case '\x0e':
+		    redHanded = false;
+		    break;
+		}
+		prev = c;
+	    }
+	    return sb.ToString();
+	}
+
+	protected char left = '(';
+	protected char right = ')';
+    }
+
+    ///
+    public class
+    InsideBraceBrush : InsideParenthesisBrush
+    {
+	///
+	public InsideBraceBrush()
+	{
+	    left = '{';
+	    right = '}';
+	}
+    }
+}
