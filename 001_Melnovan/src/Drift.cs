@@ -21,7 +21,7 @@ namespace Melnovan.CBrush
             speedY = speed.Y;
             max = speedY < 0 ? -speedY : speedY;
             fric = max / 100;
-            time = Environment.TickCount;
+            time = System.Environment.TickCount;
         }
 
         public void StopX()
@@ -37,7 +37,7 @@ namespace Melnovan.CBrush
         public void Tick(out int dx, out int dy, int y, float[] potential)
         {
             dx = dy = 0;
-            int newTime = Environment.TickCount;
+            int newTime = System.Environment.TickCount;
             int gap = newTime - this.time;
             if (gap < 10) return;
             if (gap > 200)

@@ -235,7 +235,7 @@ namespace Melnovan.CBrush
             if (!overview) g.SmoothingMode = SmoothingMode.AntiAlias;
 
             int drawn = 0;
-            int time = Environment.TickCount;
+            int time = System.Environment.TickCount;
 
             for (int i = 0; i < dirty.Length; i++)
             {
@@ -251,7 +251,7 @@ namespace Melnovan.CBrush
                         drawn += Draw(g, index);
                     }
                     dirty[index] = false;
-                    if (drawn > 0 && Environment.TickCount - time > 10)
+                    if (drawn > 0 && System.Environment.TickCount - time > 10)
                     {
                         break;
                     }

@@ -8,7 +8,7 @@ namespace Melnovan.CBrush {
 			public int Time;
 			public Point Point;
 			public Sample(Point point) {
-				Time = Environment.TickCount;
+				Time = System.Environment.TickCount;
 				Point = point;
 			}
 		}
@@ -20,7 +20,7 @@ namespace Melnovan.CBrush {
 			samples.Add(sample);
 		}
 		public Point GetSpeed() {
-			int time = Environment.TickCount;
+			int time = System.Environment.TickCount;
 			Cut(time);
 			if(samples.Count < 2) return new Point();
 			Sample firstSample = samples[0];
