@@ -27,7 +27,7 @@ namespace Melnovan.CBrush
                 string raw = text[i];
                 int len = raw.Length;
                 i++;
-                for (; len > 0 && raw[len - 1] == '\\' && i + 1 < text.Count;
+                for (; len > 0 && raw[len - 1] == '\\' && i < text.Count;
                        raw = raw.Substring(0, len - 1) + '\n' + text[i], len = raw.Length, i++)
                 {}
                 Line line = Parse(raw, ref state, ref blockComment);

@@ -21,7 +21,7 @@ static class TextLineConverter{
 			string raw=text[i];
 			int rawLen=raw.Length;
 			i++;
-			while( rawLen>0 && raw[rawLen-1]=='\\' && i+1 < text.Count ){
+			while( rawLen>0 && raw[rawLen-1]=='\\' && i < text.Count ){
 				raw=raw.Substring(0,rawLen-1)+'\n'+text[i];
 				rawLen=raw.Length;
 				i++;

@@ -74,10 +74,10 @@ namespace Melnovan.CBrush
                         this.prev = d;
                         switch (d)
                         {
-                            case '\u000F':
+                            case '\u000E':
                                 inner = true;
                                 break;
-                            case '\u000E':
+                            case '\u000F':
                                 inner = false;
                                 break;
                         }

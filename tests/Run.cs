@@ -1,0 +1,74 @@
+extern alias batch;
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using Melnovan.CBrush;
+using Xunit;
+using BrushUtility = batch::Melnovan.CBrush.BrushUtility;
+using TextLineConverter = batch::Melnovan.CBrush.TextLineConverter;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+// テストの共通部分。Application.StartupPath はテストホストの場所なので、XML はテストの出力フォルダから読みます
+static class Run
+{
+    public static readonly string Bin = AppDomain.CurrentDomain.BaseDirectory;
+    public static readonly string Menu = Path.Combine(Bin, "CBrushMenu.xml");
+
+    public static List<Line> Lines;
+
+    // CBrushMenu.xml の名前で作ったブラシを、プログラムと同じ変換を通してかけます
+    public static string Brush(string name, string text)
+    {
+        BrushUtility utility = new BrushUtility();
+        Assert.Null(utility.LoadBrushes(Menu));
+        List<Line> lines = TextLineConverter.TextToLines(new List<string>(text.Split('\n')));
+        Lines = utility.Brushes[name].Exec(lines, new Melnovan.CBrush.Environment());
+        return string.Join("\n", TextLineConverter.LinesToText(Lines));
+    }
+
+    public static string TempDir()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "cbrush-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        return dir;
+    }
+
+    // 次に開くモーダルなダイアログに act をします
+    public static void OnDialog(Action<Form> act)
+    {
+        System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer();
+        timer.Interval = 50;
+        timer.Tick += delegate {
+            foreach (Form form in Application.OpenForms) {
+                if (form.Modal && form.Visible) {
+                    timer.Stop();
+                    act(form);
+                    return;
+                }
+            }
+        };
+        timer.Start();
+    }
+
+    public static void Pump(Func<bool> done)
+    {
+        for (int i = 0; i < 400 && !done(); i++) {
+            Application.DoEvents();
+            Thread.Sleep(25);
+        }
+        Assert.True(done());
+    }
+
+    public static T Field<T>(object owner, string name)
+    {
+        return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+    }
+
+    public static T Control<T>(Control owner, string name) where T : Control
+    {
+        return (T)owner.Controls.Find(name, true)[0];
+    }
+}
