@@ -64,11 +64,37 @@ static class Run
 
     public static T Field<T>(object owner, string name)
     {
-        return (T)owner.GetType().GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(owner);
+        for (Type type = owner.GetType(); ; type = type.BaseType) {
+            System.Reflection.FieldInfo field = type.GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+            if (field != null) {
+                return (T)field.GetValue(owner);
+            }
+        }
     }
 
     public static T Control<T>(Control owner, string name) where T : Control
     {
         return (T)owner.Controls.Find(name, true)[0];
+    }
+
+    public static void Raise(object control, string method, EventArgs arg)
+    {
+        control.GetType().GetMethod(method, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance,
+                                    null, new[] { arg.GetType() }, null).Invoke(control, new object[] { arg });
+    }
+
+    // コマンド行に exe を含む、動いているプロセス
+    public static System.Diagnostics.Process Started(string exe)
+    {
+        foreach (string dir in Directory.GetDirectories("/proc")) {
+            int pid;
+            try {
+                if (int.TryParse(Path.GetFileName(dir), out pid) && File.ReadAllText(Path.Combine(dir, "cmdline")).Contains(exe)) {
+                    return System.Diagnostics.Process.GetProcessById(pid);
+                }
+            } catch (IOException) {
+            }
+        }
+        return null;
     }
 }
