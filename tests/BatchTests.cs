@@ -13,9 +13,7 @@ public class BatchTests
 {
     static string Batch(params string[] args)
     {
-        ProcessStartInfo info = new ProcessStartInfo("mono", "CBrushBatch.exe \"" + string.Join("\" \"", args) + "\"");
-        info.WorkingDirectory = Run.Bin;
-        info.UseShellExecute = false;
+        ProcessStartInfo info = Run.Mono("CBrushBatch.exe", args);
         info.RedirectStandardOutput = true;
         using (Process process = Process.Start(info)) {
             string output = process.StandardOutput.ReadToEnd();

@@ -83,10 +83,7 @@ public class MainWindowTests : IDisposable
     [Fact]
     public void Start_FromTheCommandLine_KeepsTheWindowOpen()
     {
-        ProcessStartInfo info = new ProcessStartInfo("mono", "CBrush.exe \"" + path + "\"");
-        info.WorkingDirectory = Run.Bin;
-        info.UseShellExecute = false;
-        using (Process process = Process.Start(info)) {
+        using (Process process = Process.Start(Run.Mono("CBrush.exe", path))) {
             Assert.False(process.WaitForExit(5000));
             process.Kill();
         }

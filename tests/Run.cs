@@ -97,4 +97,13 @@ static class Run
         }
         return null;
     }
+
+    // テストの出力フォルダにある exe を、利用者と同じく mono で起動する準備
+    public static System.Diagnostics.ProcessStartInfo Mono(string exe, params string[] args)
+    {
+        System.Diagnostics.ProcessStartInfo info = new System.Diagnostics.ProcessStartInfo("mono", exe + " \"" + string.Join("\" \"", args) + "\"");
+        info.WorkingDirectory = Bin;
+        info.UseShellExecute = false;
+        return info;
+    }
 }

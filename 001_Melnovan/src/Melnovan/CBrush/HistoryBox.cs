@@ -59,7 +59,7 @@ namespace Melnovan.CBrush {
 		}
 		protected override void OnSelectedIndexChanged(EventArgs arg) {
 			base.OnSelectedIndexChanged(arg);
-			if(!clearing && SelectedIndex >= 0 && IndexChanged != null) IndexChanged(this, arg);
+			if(!clearing && IndexChanged != null) IndexChanged(this, arg);
 		}
 		protected override void OnDrawItem(DrawItemEventArgs arg) {
 			arg.DrawBackground();
