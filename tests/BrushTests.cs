@@ -1,9 +1,10 @@
 using Xunit;
 
 // 各標準ブラシを CBrushMenu.xml の名前でかけ、説明どおりの結果になることを調べます
-public class LineBreakBrushTests
+public class StandardBrushTests
 {
     [Theory]
+    // 改行
     [InlineData("括弧前後の改行", "if (a) { x = 1; y = 2; }\nint g() { return 0; }",
                 "if (a)\n{\n    x = 1; y = 2;\n}\nint g()\n{\n    return 0;\n}")]
     [InlineData("括弧前後の改行(単純)", "int g() { return 0; }\nwhile (b) { c;\n}",
@@ -17,30 +18,14 @@ public class LineBreakBrushTests
                 "a = 1;\nb = 2;\nfor (i = 0; i < n; i++) x;")]
     [InlineData("折り返し行のコメント分離", "x = f(a, \\\n      b); // c\ny; // d",
                 "x = f(a,\n      b);\n          // c\ny; // d")]
-    public void Brush(string name, string text, string expected)
-    {
-        Assert.Equal(expected, Run.Brush(name, text));
-    }
-}
-
-public class MergeBrushTests
-{
-    [Theory]
+    // 結合
     [InlineData("括弧とelseの結合", "if (a) {\n}\nelse {\n}", "if (a) {\n} else {\n}")]
     [InlineData("左括弧を行末へ", "if (a)\n{\n    x;\n}", "if (a) {\n    x;\n}")]
     [InlineData("文の結合", "x = a + // c\n    b;\ny;", "x = a + /* c*/\n    b;\ny;")]
     [InlineData("括弧内の結合", "f(a, // x\n  b);", "f(a, /* x*/\n  b);")]
     [InlineData("折り返しの展開", "x = a + \\\n    b;\n#define A \\\n  1", "x = a + b;\n#define A \\\n  1")]
     [InlineData("空行の整理", "a;\n\n\nb; {\n\nx;\n\n}\n", "a;\n\nb; {\nx;\n}")]
-    public void Brush(string name, string text, string expected)
-    {
-        Assert.Equal(expected, Run.Brush(name, text));
-    }
-}
-
-public class SpaceBrushTests
-{
-    [Theory]
+    // 空白
     [InlineData("論理演算子の空白", "if (a&&b||c) x = d&e;", "if (a && b || c) x = d&e;")]
     [InlineData("カンマの空白", "f(a ,b,c); g( ,a,,b);", "f(a, b, c); g( , a, , b);")]
     [InlineData("セミコロンの空白", "for (i=0 ;i<n;i++) x;", "for (i=0; i<n; i++) x;")]
@@ -52,15 +37,7 @@ public class SpaceBrushTests
     [InlineData("括弧内の空白除去", "f( a, b ); x[ 1 ]; for ( ; ; )", "f(a, b); x[1]; for ( ; ; )")]
     [InlineData("条件演算子の空白", "x=a?b:c; A::f();", "x=a ? b : c; A::f();")]
     [InlineData("連続空白の縮小", "int    x  =  1;", "int x = 1;")]
-    public void Brush(string name, string text, string expected)
-    {
-        Assert.Equal(expected, Run.Brush(name, text));
-    }
-}
-
-public class IndentBrushTests
-{
-    [Theory]
+    // 字下げ
     [InlineData("字下げの統一", "int f() {\n x;\n        if (a) {\n  y;\n }\nlabel:\n  z;\n}",
                 "int f() {\n    x;\n    if (a) {\n        y;\n    }\nlabel:\n    z;\n}")]
     [InlineData("ラベルの字下げ", "    case 1:\n    x;", "     case 1:\n    x;")]
@@ -68,30 +45,14 @@ public class IndentBrushTests
     [InlineData("行幅の調整", "    result = function_name(argument_number_one, argument_number_two, argument_number_three);",
                 "    result = function_name(argument_number_one,\n        argument_number_two, argument_number_three);")]
     [InlineData("代入の位置揃え", "a = 1;\nbbb = 2;\nif (x) y = 1;", "a   = 1;\nbbb = 2;\nif (x) y = 1;")]
-    public void Brush(string name, string text, string expected)
-    {
-        Assert.Equal(expected, Run.Brush(name, text));
-    }
-}
-
-public class StatementBrushTests
-{
-    [Theory]
+    // 文
     [InlineData("実行部の括弧付け", "if (a) x = f(1);\nif (b) break;\nfor (;;) if (c) d;",
                 "if (a) { x = f(1); }\nif (b) break;\nfor (;;) if (c) d;")]
     [InlineData("whileをforへ", "while (a) {\ndo x; while (b);", "for ( ; a; ) {\ndo x; while (b);")]
     [InlineData("returnの括弧除去", "return (a + b);", "return a + b;")]
     [InlineData("余分なカンマの除去", "int a[] = { 1, 2, };\nint b[] = {\n    1,\n};", "int a[] = { 1, 2 };\nint b[] = {\n    1\n};")]
     [InlineData("リテラルの小文字化", "x = 0xFF + 1.5E3 + .5E1 + ABC;", "x = 0xff + 1.5e3 + .5e1 + ABC;")]
-    public void Brush(string name, string text, string expected)
-    {
-        Assert.Equal(expected, Run.Brush(name, text));
-    }
-}
-
-public class CommentBrushTests
-{
-    [Theory]
+    // コメント
     [InlineData("コメントの位置揃え", "a; // x\nbbbbbb; // y\n{\n    c; // z\n}", "a;      // x\nbbbbbb; // y\n{\n    c;  // z\n}")]
     [InlineData("ブロックコメントを行コメントへ", "x; /* c */\ny; /* a */ z;", "x; // c\ny; /* a */ z;")]
     [InlineData("コメント内の空白", "x;      //   a   b", "x;        // a b")]
