@@ -93,6 +93,7 @@ public class MainWindowTests : IDisposable
     public void Open_FromTheToolbarAndByDrop_ShowsTheNumberedText()
     {
         OpenFileDialog dialog = Item<OpenFileDialog>("openFileDialog");
+        dialog.InitialDirectory = Path.GetDirectoryName(path);
         Run.OnDialog(f => {
             Run.Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
             Run.Field<Button>(dialog, "openSaveButton").PerformClick();
