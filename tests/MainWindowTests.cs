@@ -178,6 +178,11 @@ public class MainWindowTests : IDisposable
         Assert.Equal("int main(){\nx=1;\nreturn 0;\n}\n", File.ReadAllText(path).TrimStart('\uFEFF'));
         Assert.Equal(Source + "\n", File.ReadAllText(path + ".bak"));
         Assert.False(save.Enabled);
+
+        Click("代入の空白");
+        File.Delete(path);      // 開いた後で消されたファイルにも保存できる
+        Assert.True(form.Save());
+        Assert.Equal("int main(){\nx = 1;\nreturn 0;\n}\n", File.ReadAllText(path).TrimStart('\uFEFF'));
     }
 
     [Fact]

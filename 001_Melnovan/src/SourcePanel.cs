@@ -257,6 +257,7 @@ namespace Melnovan.CBrush
                     }
                 }
             }
+            g.Dispose();
             if (drawn > 0) timer.Start();
         }
 

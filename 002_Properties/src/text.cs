@@ -330,7 +330,8 @@ static class TextUtility{
 			sw.WriteLine(line);
 		}
 		sw.Close();
-		temp.Replace(path,path+".bak");
+		if( File.Exists(path) ){ temp.Replace(path,path+".bak"); }
+		else{ temp.MoveTo(path); }
 	}
 }
 }

@@ -30,7 +30,8 @@ namespace Melnovan.CBrush {
 			using(StreamWriter writer = new StreamWriter(file.FullName, false, Encoding.Default)) {
 				foreach(string line in text) writer.WriteLine(line);
 			}
-			file.Replace(path, path + ".bak");
+			if(File.Exists(path)) file.Replace(path, path + ".bak");
+			else file.MoveTo(path);
 		}
 	}
 }
