@@ -48,6 +48,7 @@ public class StandardBrushTests
     // 文
     [InlineData("実行部の括弧付け", "if (a) x = f(1);\nif (b) break;\nfor (;;) if (c) d;",
                 "if (a) { x = f(1); }\nif (b) break;\nfor (;;) if (c) d;")]
+    [InlineData("実行部の括弧付け", "if (a) /* c */ x = f(1);", "if (a) /* c */ { x = f(1); }")]
     [InlineData("whileをforへ", "while (a) {\ndo x; while (b);", "for ( ; a; ) {\ndo x; while (b);")]
     [InlineData("returnの括弧除去", "return (a + b);", "return a + b;")]
     [InlineData("余分なカンマの除去", "int a[] = { 1, 2, };\nint b[] = {\n    1,\n};", "int a[] = { 1, 2 };\nint b[] = {\n    1\n};")]

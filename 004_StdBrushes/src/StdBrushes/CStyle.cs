@@ -180,6 +180,7 @@ namespace Melnovan.CBrush
 						}
 						i ++;
 					}
+					continue;
 				}
 				i ++;
 			}
