@@ -99,7 +99,7 @@ namespace Melnovan.CBrush {
                drift = new Drift(new Point(1000, ClientSize.Height*2), 'U');
                timer.Start();
                break;
-            case Keys.Space|Keys.Back|Keys.Control:
+            case Keys.Down|Keys.Control:
                drift = new Drift(new Point(1000, -ClientSize.Height*2), 'U');
                timer.Start();
                break;
@@ -113,7 +113,7 @@ namespace Melnovan.CBrush {
             case Keys.Left|Keys.Control:
                ChangeHScroll(-AutoScrollPosition.X, -(int)(charPitch*4));
                break;
-            case Keys.Space|Keys.LButton|Keys.RButton|Keys.MButton|Keys.Control:
+            case Keys.Right|Keys.Control:
                ChangeHScroll(-AutoScrollPosition.X, (int)(charPitch*4));
                break;
             case Keys.Prior:
@@ -128,10 +128,10 @@ namespace Melnovan.CBrush {
             case Keys.End:
                SetHScroll(HorizontalScroll.Maximum-HorizontalScroll.LargeChange);
                break;
-            case Keys.Space|Keys.MButton|Keys.Control:
+            case Keys.Home|Keys.Control:
                SetVScroll(0);
                break;
-            case Keys.Space|Keys.RButton|Keys.LButton|Keys.Control:
+            case Keys.End|Keys.Control:
                SetVScroll(VerticalScroll.Maximum-VerticalScroll.LargeChange);
                break;
          }
@@ -256,89 +256,85 @@ namespace Melnovan.CBrush {
 
       // AutoScrollPosition への波状的な変化
       protected bool ChangeVScroll(int origin, int delta) {
-         int hall = VerticalScroll.Maximum-VerticalScroll.LargeChange;
+         int max = VerticalScroll.Maximum-VerticalScroll.LargeChange;
          // 	実際の Maximum
 
-         if (hall < origin) {
-            hall = origin;
+         if (max < origin) {
+            max = origin;
             // 	原点が実際の Maximum以上の時に原点を優先
          }
 
          int v = origin+delta;
          // 	目的の値
 
-         if (v > hall) {
-            v = hall;
+         if (v > max) {
+            v = max;
             // 	Maximum-LargeChange を限度とする
          }
          if (v < 0) {
             v = 0;
             // 	Minimum (0) を下限とする
          }
-         Point point = AutoScrollPosition;
-         if (-point.Y == v) { return false; }
+         if (-AutoScrollPosition.Y == v) { return false; }
          AutoScrollPosition = new Point(-AutoScrollPosition.X, v);
          return true;
       }
 
       protected bool ChangeHScroll(int origin, int delta) {
-         int hall = HorizontalScroll.Maximum-HorizontalScroll.LargeChange;
+         int max = HorizontalScroll.Maximum-HorizontalScroll.LargeChange;
          // 	実際の Maximum
 
-         if (hall < origin) {
-            hall = origin;
+         if (max < origin) {
+            max = origin;
             // 	原点が実際の Maximum以上の時に原点を優先
          }
 
          int h = origin+delta;
          // 	目的の値
 
-         if (h > hall) {
-            h = hall;
+         if (h > max) {
+            h = max;
             // 	Maximum-LargeChange を限度とする
          }
          if (h < 0) {
             h = 0;
             // 	Minimum (0) を下限とする
          }
-         Point point = AutoScrollPosition;
-         if (-point.X == h) { return false; }
+         if (-AutoScrollPosition.X == h) { return false; }
          AutoScrollPosition = new Point(h, -AutoScrollPosition.Y);
          return true;
       }
 
       protected bool SetVScroll(int v) {
-         int hall = VerticalScroll.Maximum-VerticalScroll.LargeChange;
+         int max = VerticalScroll.Maximum-VerticalScroll.LargeChange;
          // 	実際の Maximum
 
-         if (v > hall) {
-            v = hall;
+         if (v > max) {
+            v = max;
             // 	Maximum-LargeChange を限度とする
          }
          if (v < 0) {
             v = 0;
             // 	Minimum (0) を下限とする
          }
-         Point point = AutoScrollPosition;
-         if (-point.Y == v) { return false; }
+         if (-AutoScrollPosition.Y == v) { return false; }
          AutoScrollPosition = new Point(-AutoScrollPosition.X, v);
          return true;
       }
 
       protected bool SetHScroll(int h) {
-         int hall = HorizontalScroll.Maximum-HorizontalScroll.LargeChange;
+         int max = HorizontalScroll.Maximum-HorizontalScroll.LargeChange;
          // 	実際の Maximum
 
-         if (h > hall) {
-            h = hall;
+         if (h > max) {
+            h = max;
             // 	Maximum-LargeChange を限度とする
          }
          if (h < 0) {
             h = 0;
             // 	Minimum (0) を下限とする
          }
-         Point point = AutoScrollPosition;
-         if (-point.X == h) { return false; }
+         if (-AutoScrollPosition.X == h) { return false; }
          AutoScrollPosition = new Point(h, -AutoScrollPosition.Y);
          return true;
       }
