@@ -333,7 +333,6 @@ namespace Melnovan.CBrush
             {
                 result.Append(' ', line.Indent);
                 x = line.Indent;
-                int commentPos = line.CommentPos;
 
                 for (int i = 0; i < line.Body.Length; i++)
                 {

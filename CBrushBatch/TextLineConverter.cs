@@ -140,7 +140,7 @@ static class TextLineConverter{
 						i+=2;
 						continue;
 					}else{
-						body.Append((char)c);
+						body.Append(c);
 						pos+=CharWidth.Get(c);
 					}
 					break;
@@ -163,7 +163,7 @@ static class TextLineConverter{
 						continue;
 					}else{
 						if( pos<indent ) indent=pos;
-						body.Append((char)c);
+						body.Append(c);
 						pos+=CharWidth.Get(c);
 					}
 					break;
@@ -193,12 +193,12 @@ static class TextLineConverter{
 						body.Append('\x0f');
 						continue;
 					}else if( c=='"' || c=='\'' ){
-						body.Append((char)c);
+						body.Append(c);
 						pos++;
 						state=( c=='"' ? ParseState.DoubleQuote : ParseState.SingleQuote );
 						body.Append('\x0f');
 					}else{
-						body.Append((char)c);
+						body.Append(c);
 						pos+=CharWidth.Get(c);
 					}
 					break;
@@ -207,7 +207,7 @@ static class TextLineConverter{
 						body.Append("  ");
 						pos+=2;
 					}else{
-						body.Append((char)c);
+						body.Append(c);
 						pos+=CharWidth.Get(c);
 					}
 					break;

@@ -57,7 +57,7 @@ namespace Melnovan.CBrush
                         this.stack.Insert(0, sub);
                         break;
                     case '}':
-                        sub = (Block)this.stack[0];
+                        sub = this.stack[0];
                         this.stack.RemoveAt(0);
                         sub.End = l;
                         if (this.stack.Count <= 0)
@@ -66,9 +66,9 @@ namespace Melnovan.CBrush
                         }
                         if (sub.Comment > 0)
                         {
-                            ((Block)this.stack[0]).AddChild(sub);
+                            this.stack[0].AddChild(sub);
                         }
-                        ((Block)this.stack[0]).Comment += sub.Comment;
+                        this.stack[0].Comment += sub.Comment;
                         break;
                     case '\u000F':
                         uni = true;
@@ -80,7 +80,7 @@ namespace Melnovan.CBrush
             }
             if (line.Comment != null && line.Indent < line.CommentPos)
             {
-                ((Block)this.stack[0]).Comment++;
+                this.stack[0].Comment++;
             }
         }
 
@@ -103,7 +103,7 @@ namespace Melnovan.CBrush
                 int begin = -1;
                 while (lineNo < block.End)
                 {
-                    Line line = (Line)this.lines[lineNo];
+                    Line line = this.lines[lineNo];
                     if (line.IsEmpty)
                     {
                         if (begin >= 0)
@@ -114,14 +114,14 @@ namespace Melnovan.CBrush
                         begin = -1;
                         lineNo++;
                     }
-                    else if (i < blocks.Count && lineNo >= ((Block)blocks[i]).Begin)
+                    else if (i < blocks.Count && lineNo >= blocks[i].Begin)
                     {
                         if (begin < 0)
                         {
                             begin = lineNo;
                             section = i;
                         }
-                        lineNo = ((Block)blocks[i]).End;
+                        lineNo = blocks[i].End;
                         i++;
                     }
                     else
@@ -178,7 +178,7 @@ namespace Melnovan.CBrush
             int commentWidth = 0;
             for (int i = begin; i < end; i++)
             {
-                Line line = (Line)this.lines[i];
+                Line line = this.lines[i];
                 if (line.Comment != null && line.Indent < line.CommentPos)
                 {
                     int w = CharWidth.Get(line.Comment) + 2;
@@ -199,7 +199,7 @@ namespace Melnovan.CBrush
             int offset = 0;
             for (int i = begin; i < end; i++)
             {
-                Line line = (Line)this.lines[i];
+                Line line = this.lines[i];
                 int width = line.Indent;
                 if (line.Body != null)
                 {
@@ -244,7 +244,7 @@ namespace Melnovan.CBrush
         {
             for (int p = begin; p < end; p++)
             {
-                Line line = (Line)this.lines[p];
+                Line line = this.lines[p];
                 if (line.Comment != null && line.Indent < line.CommentPos)
                 {
                     int pos1 = pos;

@@ -20,7 +20,7 @@ namespace Melnovan.CBrush
             int indent = 0;
             for (int line = 0; line < lines.Count; line++)
             {
-                Line x = (Line)lines[line];
+                Line x = lines[line];
                 Expression e = null;
                 if (x.Body != null && !x.IsPreprocess)
                 {
@@ -162,7 +162,7 @@ namespace Melnovan.CBrush
                 int space = maxPos - CharWidth.Get(e.Left)
                     - CharWidth.Get(e.Operator);
                 string body = e.Left + new string(' ', space) + e.Operator + ' ' + e.Right;
-                Line x = (Line)lines[line];
+                Line x = lines[line];
                 if (x.Body != body)
                 {
                     lines[line] = new Line(x.Indent, body,

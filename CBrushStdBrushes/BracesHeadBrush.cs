@@ -85,7 +85,7 @@ namespace Melnovan.CBrush
                         int indent = -1;
                         if (this.stack.Count > 0)
                         {
-                            pos = ((Position)this.stack[0]);
+                            pos = this.stack[0];
                             this.stack.RemoveAt(0);
                             if (pos.Line < this.lines.Count)
                             { // 一致

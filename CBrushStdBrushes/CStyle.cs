@@ -74,7 +74,7 @@ namespace Melnovan.CBrush
 			bool ignore = false;
 			for (int i = 0; i < s.Length; i++) {
 				char c0 = s[i];
-				char c = (ignore && c0 >= ' ') ? (char)CStyle.ignoreToken : c0;
+				char c = (ignore && c0 >= ' ') ? CStyle.ignoreToken : c0;
 				if (char.IsLetterOrDigit(c) || c == '_') {
 					if (bx < 0) bx = i;
 				}
@@ -131,7 +131,7 @@ namespace Melnovan.CBrush
 			i++;
 			for (; i < s.Length; i++) {
 				char c0 = s[i];
-				char c = (ignore && c0 >= ' ') ? (char)CStyle.ignoreToken : c0;
+				char c = (ignore && c0 >= ' ') ? CStyle.ignoreToken : c0;
 				if (c == left) {
 					kg++;
 				}

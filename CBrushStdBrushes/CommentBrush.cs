@@ -18,7 +18,7 @@ namespace Melnovan.CBrush
             this.env = env;
             for (int i = 0; i < lines.Count; i++)
             {
-                Line line = (Line)lines[i];
+                Line line = lines[i];
                 if (line.Comment != null)
                 {
                     string comment = this.Convert(line.Comment);

@@ -20,7 +20,7 @@ namespace Melnovan.CBrush
 	    StringBuilder sb = new StringBuilder();
 	    bool redHanded = false;
 	    int extra = 0;
-	    char prev = (char) '\n';
+	    char prev = '\n';
 	    foreach (char c0 in body) {
 		char c = redHanded && ' ' <= c0 ? '\r' : c0;
 		if (c == ' ') {

@@ -58,7 +58,7 @@ Melnovan.CBrush
 			}
 			else if (prev == 'ウ') {
 			    sb.Remove(sb.Length-1, 1);
-			    c = (char) 'ヴ';
+			    c = 'ヴ';
 			    extra--;
 			}
 			else {

@@ -20,7 +20,7 @@ namespace Melnovan.CBrush
             indent = 0;
             for (i = 0; i < lines.Count; i++)
             {
-                line = (Line)lines[i];
+                line = lines[i];
                 if (line.Body == null)
                 {
                     if (line.Comment != null
@@ -53,7 +53,7 @@ namespace Melnovan.CBrush
             indent = 0;
             for (i = lines.Count - 1; i >= 0; i--)
             {
-                line = (Line)lines[i];
+                line = lines[i];
                 if (line.Body == null)
                 {
                     if (line.Comment != null

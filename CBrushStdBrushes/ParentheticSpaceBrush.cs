@@ -31,7 +31,7 @@ namespace Melnovan.CBrush
 			int space = 0;
 			char prev = '\n';
 			foreach (char c0 in body) {
-				char c = (ignore && c0 >= ' ') ? (char)CStyle.ignoreToken : c0;
+				char c = (ignore && c0 >= ' ') ? CStyle.ignoreToken : c0;
 				if (c == ' ') {
 					space++;
 				}

@@ -20,7 +20,7 @@ namespace Melnovan.CBrush
 	    StringBuilder sb = new StringBuilder();
 	    int extra = 0;
 	    int nest = 0;
-	    char prev = (char) '\n';
+	    char prev = '\n';
 	    bool redHanded = false;
 
 	    for (int i = 0; i < body.Length; i++) {

@@ -70,7 +70,7 @@ namespace Melnovan.CBrush
 			bool ignore = false;
 			for (int i = 0; i < body.Length; i++) {
 				char c0 = body[i];
-				char c = (ignore && c0 >= ' ') ? (char)CStyle.ignoreToken : c0;
+				char c = (ignore && c0 >= ' ') ? CStyle.ignoreToken : c0;
 				char c1 = i + 1 < body.Length ? body[i + 1] : '\0';
 				if (this.comment) {
 					if (c == '*' && c1 == '/') {

@@ -22,7 +22,7 @@ namespace Melnovan.CBrush
 			bool ignore = false;
 			while (i < body.Length) {
 				char c0 = body[i];
-				char c = (ignore && c0 >= ' ') ? (char)CStyle.ignoreToken : c0;
+				char c = (ignore && c0 >= ' ') ? CStyle.ignoreToken : c0;
 				if (c == ';') {
 					i ++;
 					int bi = i;

@@ -32,7 +32,7 @@ namespace Melnovan.CBrush
 			bool ignore = false;
 			int space = 0;
 			foreach (char c0 in body) {
-				char c = (ignore && c0 >= ' ') ? (char)CStyle.ignoreToken : c0;
+				char c = (ignore && c0 >= ' ') ? CStyle.ignoreToken : c0;
 				switch (c) {
 				case ' ':
 					space ++;
