@@ -70,10 +70,10 @@ namespace Melnovan.CBrush
                         }
                         this.stack[0].Comment += sub.Comment;
                         break;
-                    case '\u000F':
+                    case CStyle.ignoreToken:
                         uni = true;
                         break;
-                    case '\u000E':
+                    case CStyle.viewToken:
                         uni = false;
                         break;
                 }

@@ -75,10 +75,10 @@ namespace Melnovan.CBrush
                     case '}':
                     case '\n':
                         return null;
-                    case '\u000F':
+                    case CStyle.ignoreToken:
                         uni = true;
                         break;
-                    case '\u000E':
+                    case CStyle.viewToken:
                         uni = false;
                         break;
                     case '=':

@@ -66,10 +66,10 @@ Melnovan.CBrush
 		    }
 
 		    switch (c) {
-		    case '\x0e':
+		    case CStyle.viewToken:
 			redHanded = true;
 			break;
-		    case '\x0f':
+		    case CStyle.ignoreToken:
 			redHanded = false;
 			break;
 		    default:

@@ -107,11 +107,11 @@ namespace Melnovan.CBrush
                         }
                         i++;
                         break;
-                    case '\u000F':
+                    case CStyle.ignoreToken:
                         uni = true;
                         i++;
                         break;
-                    case '\u000E':
+                    case CStyle.viewToken:
                         uni = false;
                         i++;
                         break;

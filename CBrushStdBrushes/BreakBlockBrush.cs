@@ -53,10 +53,10 @@ namespace Melnovan.CBrush
 		    break;
 		case '|':
 		    break;
-		case '\x0f':
+		case CStyle.ignoreToken:
 		    redHanded = true;
 		    break;
-		case '\x0e':
+		case CStyle.viewToken:
 		    redHanded = false;
 		    break;
 		case '{':

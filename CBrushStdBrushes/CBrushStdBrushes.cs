@@ -45,7 +45,7 @@ namespace Melnovan.CBrush {
                         case ';':
                         case '}':
                         case '/':
-                        case '\u000E':
+                        case CStyle.viewToken:
                             k = -1;
                             break;
                         default:
@@ -177,9 +177,9 @@ namespace Melnovan.CBrush {
                 }
                 builder.Insert(0, c);
                 k--;
-                if (c2 == '\u000E')
+                if (c2 == CStyle.viewToken)
                     literal = true;
-                else if (c2 == '\u000F')
+                else if (c2 == CStyle.ignoreToken)
                     literal = false;
                 tail = c2;
             }
@@ -245,9 +245,9 @@ namespace Melnovan.CBrush {
                 }
                 builder.Append(c);
                 tail = c2;
-                if (c2 == '\u000F')
+                if (c2 == CStyle.ignoreToken)
                     literal = true;
-                else if (c2 == '\u000E')
+                else if (c2 == CStyle.viewToken)
                     literal = false;
             }
             return builder.ToString();

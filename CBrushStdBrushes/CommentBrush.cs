@@ -189,10 +189,10 @@ namespace Melnovan.CBrush
                         newBody.Append(c);
                         switch (d)
                         { // 多バイト処理
-                            case '\u000F':
+                            case CStyle.ignoreToken:
                                 uni = true;
                                 break;
-                            case '\u000E':
+                            case CStyle.viewToken:
                                 uni = false;
                                 break;
                         }

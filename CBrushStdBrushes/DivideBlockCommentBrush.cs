@@ -73,10 +73,10 @@ Melnovan.CBrush
 		}
 
 		switch (c) {
-		case '\x0f':
+		case CStyle.ignoreToken:
 		    redHanded = true;
 		    break;
-		case '\x0e':
+		case CStyle.viewToken:
 		    redHanded = false;
 		    break;
 		default:
@@ -97,15 +97,15 @@ Melnovan.CBrush
 	    }
 	    if (prev >= 0) {
 		if (indent >= prev) {
-		    if (body[0] != '\x0f') {
+		    if (body[0] != CStyle.ignoreToken) {
 			throw new Exception();
 		    }
 		    if (body.Length > 1 && body[1] == '*') {
-			body = '\x0f' + body.Substring(2);
+			body = CStyle.ignoreToken + body.Substring(2);
 		    }
 		    else if (body.Length > 2 && body[1] == ' ' &&
 			     body[2] == '*') {
-			body = '\x0f' + body.Substring(3);
+			body = CStyle.ignoreToken + body.Substring(3);
 		    }
 		}
 	    }

@@ -254,7 +254,7 @@ Melnovan.CBrush
 	    if (c0 == ';') {
 		return 0;
 	    }
-	    if (c0 == '\x0f' || c1 == '\x0f') {
+	    if (c0 == Token.comment || c1 == Token.comment) {
 		return 10000;
 	    }
 	    if (c1 == '{' || c1 == '}') {

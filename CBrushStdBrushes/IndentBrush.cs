@@ -100,10 +100,10 @@ namespace Melnovan.CBrush
 			expandedDepth = depth;
 		    }
 		    break;
-		case '\x0f':
+		case CStyle.ignoreToken:
 		    redHanded = true;
 		    break;
-		case '\x0e':
+		case CStyle.viewToken:
 		    redHanded = false;
 		    break;
 		}

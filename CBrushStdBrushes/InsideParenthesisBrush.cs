@@ -54,10 +54,10 @@ namespace Melnovan.CBrush
 		}
 		sb.Append(c0);
 		switch (c) {
-		case '\x0f':
+		case CStyle.ignoreToken:
 		    redHanded = true;
 		    break;
-		case '\x0e':
+		case CStyle.viewToken:
 		    redHanded = false;
 		    break;
 		}

@@ -48,10 +48,10 @@ namespace Melnovan.CBrush
                             break;
                         }
                         return i;
-                    case '\u000F':
+                    case CStyle.ignoreToken:
                         uni = true;
                         break;
-                    case '\u000E':
+                    case CStyle.viewToken:
                         uni = false;
                         break;
                 }

@@ -81,11 +81,11 @@ namespace Melnovan.CBrush
 		    }
 		    continue;
 		}
-		if (c == 0x0f) {
+		if (c == CStyle.ignoreToken) {
 		    redHanded = true;
 		    continue;
 		}
-		if (c == 0x0e) {
+		if (c == CStyle.viewToken) {
 		    redHanded = false;
 		}
 	    }
@@ -120,9 +120,9 @@ namespace Melnovan.CBrush
 		}
 		if (line.Comment != null && line.Comment.Length > 0) {
 		    sb.Append(" /*");
-		    sb.Append('\x0f');
+		    sb.Append(CStyle.ignoreToken);
 		    sb.Append(line.Comment);
-		    sb.Append('\x0e');
+		    sb.Append(CStyle.viewToken);
 		    sb.Append("*/");
 		}
 		sb.Append('\n');

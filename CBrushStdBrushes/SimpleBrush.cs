@@ -97,10 +97,10 @@ namespace Melnovan.CBrush
                     last = d;
                     switch (d)
                     { // 多バイト処理
-                        case '\u000F':
+                        case CStyle.ignoreToken:
                             uni = true;
                             break;
-                        case '\u000E':
+                        case CStyle.viewToken:
                             uni = false;
                             break;
                     }

@@ -74,10 +74,10 @@ namespace Melnovan.CBrush
                         this.prev = d;
                         switch (d)
                         {
-                            case '\u000E':
+                            case CStyle.viewToken:
                                 inner = true;
                                 break;
-                            case '\u000F':
+                            case CStyle.ignoreToken:
                                 inner = false;
                                 break;
                         }
