@@ -15,7 +15,7 @@ namespace Melnovan.CBrush {
 		private System.ComponentModel.IContainer components;
 		private TreeView treeView;
 		private ContextMenuStrip contextMenuStrip;
-		private ToolStripMenuItem xToolStripMenuItem;
+		private ToolStripMenuItem マクロの修正ToolStripMenuItem;
 		private ToolStripMenuItem マクロの削除ToolStripMenuItem;
 
 		protected override void Dispose(bool disposing) {
@@ -26,7 +26,7 @@ namespace Melnovan.CBrush {
 			components = new System.ComponentModel.Container();
 			treeView = new TreeView();
 			contextMenuStrip = new ContextMenuStrip(components);
-			xToolStripMenuItem = new ToolStripMenuItem();
+			マクロの修正ToolStripMenuItem = new ToolStripMenuItem();
 			マクロの削除ToolStripMenuItem = new ToolStripMenuItem();
 			contextMenuStrip.SuspendLayout();
 			SuspendLayout();
@@ -51,16 +51,16 @@ namespace Melnovan.CBrush {
 			// 
 			// contextMenuStrip
 			// 
-			contextMenuStrip.Items.AddRange(new ToolStripItem[] { xToolStripMenuItem, マクロの削除ToolStripMenuItem });
+			contextMenuStrip.Items.AddRange(new ToolStripItem[] { マクロの修正ToolStripMenuItem, マクロの削除ToolStripMenuItem });
 			contextMenuStrip.Name = "contextMenuStrip";
 			contextMenuStrip.Size = new Size(149, 48);
 			// 
-			// xToolStripMenuItem
+			// マクロの修正ToolStripMenuItem
 			// 
-			xToolStripMenuItem.Name = "xToolStripMenuItem";
-			xToolStripMenuItem.Size = new Size(148, 22);
-			xToolStripMenuItem.Text = "マクロの修正";
-			xToolStripMenuItem.Click += new EventHandler(OnEditClick);
+			マクロの修正ToolStripMenuItem.Name = "マクロの修正ToolStripMenuItem";
+			マクロの修正ToolStripMenuItem.Size = new Size(148, 22);
+			マクロの修正ToolStripMenuItem.Text = "マクロの修正";
+			マクロの修正ToolStripMenuItem.Click += new EventHandler(OnEditClick);
 			// 
 			// マクロの削除ToolStripMenuItem
 			// 

@@ -10,7 +10,7 @@ namespace Melnovan.CBrush {
 	internal partial class MainForm : Form {
 		private FileInfo file;
 		private DateTime fileTime;
-		private List<string> orignal;
+		private List<string> original;
 		private List<Line> lines;
 		private List<string> text;
 		private Environment env;
@@ -90,7 +90,7 @@ namespace Melnovan.CBrush {
 			Text = file.Name+" - CBrush";
 			this.file = file;
 			fileTime = file.LastWriteTime;
-			orignal = list;
+			original = list;
 			this.env = env;
 			historyBox.Clear(lines);
 			SetCurrent(lines);
@@ -108,7 +108,7 @@ namespace Melnovan.CBrush {
 				file.Refresh();
 				fileTime = file.LastWriteTime;
 			}
-			orignal = text;
+			original = text;
 			saveItem.Enabled = saveButton.Enabled = false;
 			return true;
 		}
@@ -272,8 +272,8 @@ namespace Melnovan.CBrush {
 				MessageBox.Show("ブラシに不具合が発生しました。");
 				return;
 			}
-			bool sameflag = !Compare(lines, this.lines, historyBox.Index + 1);
-			historyBox.Add(lines, sameflag, brush, name);
+			bool changed = !Compare(lines, this.lines, historyBox.Index + 1);
+			historyBox.Add(lines, changed, brush, name);
 			historyBox.Visible = true;
 			historyLabel.Visible = true;
 			clearHistoryItem.Enabled = true;
@@ -282,7 +282,7 @@ namespace Melnovan.CBrush {
 			panel.SetMap(new ColorStrMap(lines, historyBox.Index));
 			this.lines = lines;
 			text = TextLineConverter.LinesToText(lines);
-			saveItem.Enabled = saveButton.Enabled = !TextUtility.Compare(text, orignal);
+			saveItem.Enabled = saveButton.Enabled = !TextUtility.Compare(text, original);
 		}
 		private static bool Compare(List<Line> left, List<Line> right, int m) {
 			int[,] d = new int[left.Count+1,right.Count+1];

@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace Melnovan.CBrush {
 partial class MainForm : Form {
 
-	#region Uility
+	#region Utility
 	readonly BrushUtility utility=new BrushUtility();
 
 	void AddBrush( string group, IBrush brush, string name ){

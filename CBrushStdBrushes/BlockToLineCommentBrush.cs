@@ -53,11 +53,11 @@ Melnovan.CBrush
 		i -= 2;
 
 		StringBuilder sb = new StringBuilder();
-		bool redHanded = false;
+		bool ignore = false;
 
 		while (i > 0) {
 		    char c0 = body[i-1];
-		    char c = redHanded && ' ' <= c0 ? '\r' : c0;
+		    char c = ignore && ' ' <= c0 ? '\r' : c0;
 		    char c1 = i-2 >= 0 ? body[i-2] : '\n';
 
 		    if (c == '*' && c1 == '/') {
@@ -67,10 +67,10 @@ Melnovan.CBrush
 
 		    switch (c) {
 		    case CStyle.viewToken:
-			redHanded = true;
+			ignore = true;
 			break;
 		    case CStyle.ignoreToken:
-			redHanded = false;
+			ignore = false;
 			break;
 		    default:
 			sb.Insert(0, c0);

@@ -36,14 +36,14 @@ namespace Melnovan.CBrush
 	ProcessLine(Line line)
 	{
 	    string body = line.Body;
-	    bool redHanded = false;
+	    bool ignore = false;
 
 	    List<Block> stack = new List<Block>();
 	    stack.Add(new Block(0));
 
 	    for (int i = 0; i < body.Length; i++) {
 		char c0 = body[i];
-		char c = redHanded && ' ' <= c0 ? '\r' : c0;
+		char c = ignore && ' ' <= c0 ? '\r' : c0;
 		switch (c) {
 		case '\n':
 		    stack[0].Complex = true;
@@ -54,10 +54,10 @@ namespace Melnovan.CBrush
 		case '|':
 		    break;
 		case CStyle.ignoreToken:
-		    redHanded = true;
+		    ignore = true;
 		    break;
 		case CStyle.viewToken:
-		    redHanded = false;
+		    ignore = false;
 		    break;
 		case '{':
 		    stack.Insert(0, new Block(i + 1));

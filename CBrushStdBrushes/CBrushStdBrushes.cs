@@ -40,8 +40,8 @@ namespace Melnovan.CBrush {
                         this.lines.Add(p);
                     }
                 } else {
-                    char kani = body[body.Length - 1];
-                    switch (kani) {
+                    char last = body[body.Length - 1];
+                    switch (last) {
                         case ';':
                         case '}':
                         case '/':

@@ -47,11 +47,11 @@ Melnovan.CBrush
 	{
 	    string body = line.Body;
 	    int col = line.Indent;
-	    bool redHanded = false;
+	    bool ignore = false;
 
 	    for (int i = 0; i < body.Length; i++) {
 		char c0 = body[i];
-		char c = redHanded && ' ' <= c0 ? '\r' : c0;
+		char c = ignore && ' ' <= c0 ? '\r' : c0;
 		char c1 = i+1 < body.Length ? body[i+1] : '\0';
 		if (c == '\n') {
 		    col = line.Indent;
@@ -74,10 +74,10 @@ Melnovan.CBrush
 
 		switch (c) {
 		case CStyle.ignoreToken:
-		    redHanded = true;
+		    ignore = true;
 		    break;
 		case CStyle.viewToken:
-		    redHanded = false;
+		    ignore = false;
 		    break;
 		default:
 		    col += CharWidth.Get(c0);

@@ -11,7 +11,7 @@ namespace Melnovan.CBrush
 		: IBrush 
 	{
 		private readonly IBrush locateCommentBrush = new LocateCommentBrush();
-		private readonly IBrush emptyBlockCommenttBrush = new EmptyBlockCommentBrush();
+		private readonly IBrush emptyBlockCommentBrush = new EmptyBlockCommentBrush();
 
 		public string GetDescription()
 		{
@@ -22,7 +22,7 @@ namespace Melnovan.CBrush
 		////////////////////////////////////////////////////////////
 		public List<Line> Exec(List<Line> lines, Environment env)
 		{
-			lines = this.emptyBlockCommenttBrush.Exec(lines, env);	//	空ブロックコメント
+			lines = this.emptyBlockCommentBrush.Exec(lines, env);	//	空ブロックコメント
 			lines = this.locateCommentBrush.Exec(lines, env);	//	コメント定位置
 			for (int i = 0; i < lines.Count; i++) {
 				Line line = lines[i];

@@ -16,7 +16,7 @@ Melnovan.CBrush
 	readonly int width;
 	readonly int indent;
 	readonly string body;
-	readonly int[] left, right, strenth;
+	readonly int[] left, right, strength;
 
 	public Folder(string body, int width, int indent)
 	{
@@ -45,7 +45,7 @@ Melnovan.CBrush
 		}
 	    }
 
-	    this.strenth = Analyze(this.body);
+	    this.strength = Analyze(this.body);
 	}
 
 	// 複数行に渡って折り畳みます。返り値は、折り畳んだ各行の文字列の配列。
@@ -98,7 +98,7 @@ Melnovan.CBrush
 	    score1 = float.NegativeInfinity;
 	    score2 = 0f;
 	    for (int i = begin+a+1; i < end-b; i++) {
-		if (strenth[i] > 1000) {
+		if (strength[i] > 1000) {
 		    continue;
 		}
 
@@ -112,7 +112,7 @@ Melnovan.CBrush
 
 		// 折り返し候補点を落とす場合のスコア。
 		float score1c = score1a + score1b;
-		float score2c = - strenth[i];
+		float score2c = - strength[i];
 		if (score2c > score2a) { score2c = score2a; }
 		if (score2c > score2b) { score2c = score2b; }
 

@@ -83,10 +83,10 @@ namespace Melnovan.CBrush
 	public int Scan(string body)
 	{
 	    int expandedDepth = depth;
-	    bool redHanded = false;
+	    bool ignore = false;
 
 	    foreach (char c0 in body) {
-		char c = redHanded && ' ' <= c0 ? '\r' : c0;
+		char c = ignore && ' ' <= c0 ? '\r' : c0;
 		switch (c) {
 		case '|':
 		    break;
@@ -101,10 +101,10 @@ namespace Melnovan.CBrush
 		    }
 		    break;
 		case CStyle.ignoreToken:
-		    redHanded = true;
+		    ignore = true;
 		    break;
 		case CStyle.viewToken:
-		    redHanded = false;
+		    ignore = false;
 		    break;
 		}
 	    }

@@ -18,11 +18,11 @@ namespace Melnovan.CBrush
 	Convert(string body)
 	{
 	    StringBuilder sb = new StringBuilder();
-	    bool redHanded = false;
+	    bool ignore = false;
 	    int extra = 0;
 	    char prev = '\n';
 	    foreach (char c0 in body) {
-		char c = redHanded && ' ' <= c0 ? '\r' : c0;
+		char c = ignore && ' ' <= c0 ? '\r' : c0;
 		if (c == ' ') {
 		    extra++;
 		    continue;
@@ -55,10 +55,10 @@ namespace Melnovan.CBrush
 		sb.Append(c0);
 		switch (c) {
 		case CStyle.ignoreToken:
-		    redHanded = true;
+		    ignore = true;
 		    break;
 		case CStyle.viewToken:
-		    redHanded = false;
+		    ignore = false;
 		    break;
 		}
 		prev = c;

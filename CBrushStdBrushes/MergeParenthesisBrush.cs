@@ -51,11 +51,11 @@ namespace Melnovan.CBrush
 	ProcessLine(Line line)
 	{
 	    string body = line.Body;
-	    bool redHanded = false;
+	    bool ignore = false;
 
 	    for (int i = 0; i < body.Length; i++) {
 		char c0 = body[i];
-		char c = redHanded && ' ' <= c0 ? '\r' : c0;
+		char c = ignore && ' ' <= c0 ? '\r' : c0;
 		if (c == left) {
 		    stack.Insert(0, lines.Count);
 		    continue;
@@ -82,11 +82,11 @@ namespace Melnovan.CBrush
 		    continue;
 		}
 		if (c == CStyle.ignoreToken) {
-		    redHanded = true;
+		    ignore = true;
 		    continue;
 		}
 		if (c == CStyle.viewToken) {
-		    redHanded = false;
+		    ignore = false;
 		}
 	    }
 

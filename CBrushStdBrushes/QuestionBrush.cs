@@ -21,11 +21,11 @@ namespace Melnovan.CBrush
 	    int extra = 0;
 	    int nest = 0;
 	    char prev = '\n';
-	    bool redHanded = false;
+	    bool ignore = false;
 
 	    for (int i = 0; i < body.Length; i++) {
 		char c0 = body[i];
-		char c = redHanded && ' ' <= c0 ? '\r' : c0;
+		char c = ignore && ' ' <= c0 ? '\r' : c0;
 		switch (c) {
 		case ' ':
 		    extra++;
@@ -99,10 +99,10 @@ namespace Melnovan.CBrush
 		    sb.Append(c0);
 		    switch (c) {
 		    case CStyle.ignoreToken:
-			redHanded = true;
+			ignore = true;
 			break;
 		    case CStyle.viewToken:
-			redHanded = false;
+			ignore = false;
 			break;
 		    }
 		    prev = c;
