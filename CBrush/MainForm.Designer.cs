@@ -28,23 +28,23 @@ namespace Melnovan.CBrush {
 			this.saveItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.toolStripSeparator1 = new System.Windows.Forms.ToolStripSeparator();
 			this.終了XToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem1 = new System.Windows.Forms.ToolStripMenuItem();
+			this.編集EToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.undoItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.clearHistoryItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem3 = new System.Windows.Forms.ToolStripMenuItem();
+			this.表示VToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.普通ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.概観ToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem2 = new System.Windows.Forms.ToolStripMenuItem();
+			this.マクロMToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.addMacroItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.editMacroItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.deleteMacroItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem5 = new System.Windows.Forms.ToolStripMenuItem();
+			this.ツールTToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.ヘルプHToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
-			this.toolStripMenuItem4 = new System.Windows.Forms.ToolStripMenuItem();
+			this.ホームページを開くHToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.バージョン情報AToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
 			this.openFileDialog = new System.Windows.Forms.OpenFileDialog();
 			this.toolStrip = new System.Windows.Forms.ToolStrip();
-			this.toolStripButton1 = new System.Windows.Forms.ToolStripButton();
+			this.openButton = new System.Windows.Forms.ToolStripButton();
 			this.saveButton = new System.Windows.Forms.ToolStripButton();
 			this.undoButton = new System.Windows.Forms.ToolStripButton();
 			this.redoButton = new System.Windows.Forms.ToolStripButton();
@@ -158,10 +158,10 @@ namespace Melnovan.CBrush {
 			//
 			this.menuStrip.Items.AddRange( new System.Windows.Forms.ToolStripItem[] {
             this.ファイルFToolStripMenuItem,
-            this.toolStripMenuItem1,
-	    this.toolStripMenuItem3,
-	    this.toolStripMenuItem2,
-	    this.toolStripMenuItem5,
+            this.編集EToolStripMenuItem,
+	    this.表示VToolStripMenuItem,
+	    this.マクロMToolStripMenuItem,
+	    this.ツールTToolStripMenuItem,
             this.ヘルプHToolStripMenuItem} );
 			this.menuStrip.Location = new System.Drawing.Point( 0, 0 );
 			this.menuStrip.Name = "menuStrip";
@@ -209,15 +209,15 @@ namespace Melnovan.CBrush {
 			this.終了XToolStripMenuItem.Text = "終了(&X)";
 			this.終了XToolStripMenuItem.Click += new System.EventHandler( OnExitClick );
 			//
-			// toolStripMenuItem1
+			// 編集EToolStripMenuItem
 			//
-			this.toolStripMenuItem1.DropDownItems.AddRange( new System.Windows.Forms.ToolStripItem[] {
+			this.編集EToolStripMenuItem.DropDownItems.AddRange( new System.Windows.Forms.ToolStripItem[] {
             this.undoItem,
             this.redoItem,
 	    this.clearHistoryItem} );
-			this.toolStripMenuItem1.Name = "toolStripMenuItem1";
-			this.toolStripMenuItem1.Size = new System.Drawing.Size( 61, 22 );
-			this.toolStripMenuItem1.Text = "編集(&E)";
+			this.編集EToolStripMenuItem.Name = "編集EToolStripMenuItem";
+			this.編集EToolStripMenuItem.Size = new System.Drawing.Size( 61, 22 );
+			this.編集EToolStripMenuItem.Text = "編集(&E)";
 			//
 			// undoItem
 			//
@@ -236,14 +236,14 @@ namespace Melnovan.CBrush {
 			this.clearHistoryItem.Text = "履歴を削除する(&D)";
 			this.clearHistoryItem.Click += new System.EventHandler( OnClearClick );
 			//
-			// toolStripMenuItem3
+			// 表示VToolStripMenuItem
 			//
-			this.toolStripMenuItem3.DropDownItems.AddRange( new System.Windows.Forms.ToolStripItem[] {
+			this.表示VToolStripMenuItem.DropDownItems.AddRange( new System.Windows.Forms.ToolStripItem[] {
             this.普通ToolStripMenuItem,
             this.概観ToolStripMenuItem} );
-			this.toolStripMenuItem3.Name = "toolStripMenuItem3";
-			this.toolStripMenuItem3.Size = new System.Drawing.Size( 62, 22 );
-			this.toolStripMenuItem3.Text = "表示(&V)";
+			this.表示VToolStripMenuItem.Name = "表示VToolStripMenuItem";
+			this.表示VToolStripMenuItem.Size = new System.Drawing.Size( 62, 22 );
+			this.表示VToolStripMenuItem.Text = "表示(&V)";
 			//
 			// 普通ToolStripMenuItem
 			//
@@ -259,16 +259,16 @@ namespace Melnovan.CBrush {
 			this.概観ToolStripMenuItem.Text = "概観(&O)";
 			this.概観ToolStripMenuItem.Click += new System.EventHandler( OnOverview );
 			//
-			// toolStripMenuItem2
+			// マクロMToolStripMenuItem
 			//
-			this.toolStripMenuItem2.DropDownItems.AddRange( new System.Windows.Forms.ToolStripItem[] {
+			this.マクロMToolStripMenuItem.DropDownItems.AddRange( new System.Windows.Forms.ToolStripItem[] {
             this.addMacroItem,
             this.editMacroItem,
 	    this.deleteMacroItem} );
-			this.toolStripMenuItem2.Name = "toolStripMenuItem2";
-			this.toolStripMenuItem2.Size = new System.Drawing.Size( 76, 22 );
-			this.toolStripMenuItem2.Text = "マクロ(&M)";
-			this.toolStripMenuItem2.DropDownOpening += new System.EventHandler( OnMacroOpen );
+			this.マクロMToolStripMenuItem.Name = "マクロMToolStripMenuItem";
+			this.マクロMToolStripMenuItem.Size = new System.Drawing.Size( 76, 22 );
+			this.マクロMToolStripMenuItem.Text = "マクロ(&M)";
+			this.マクロMToolStripMenuItem.DropDownOpening += new System.EventHandler( OnMacroOpen );
 			//
 			// addMacroItem
 			//
@@ -294,13 +294,13 @@ namespace Melnovan.CBrush {
 			this.deleteMacroItem.Text = "マクロを削除する(&D)";
 			this.deleteMacroItem.Click += new System.EventHandler( OnMacroDelete );
 			//
-			// toolStripMenuItem5
+			// ツールTToolStripMenuItem
 			//
-			this.toolStripMenuItem5.DropDownItems.AddRange( new System.Windows.Forms.ToolStripItem[] {
+			this.ツールTToolStripMenuItem.DropDownItems.AddRange( new System.Windows.Forms.ToolStripItem[] {
             this.一括整形ToolStripMenuItem} );
-			this.toolStripMenuItem5.Name = "toolStripMenuItem5";
-			this.toolStripMenuItem5.Size = new System.Drawing.Size( 74, 22 );
-			this.toolStripMenuItem5.Text = "ツール(&T)";
+			this.ツールTToolStripMenuItem.Name = "ツールTToolStripMenuItem";
+			this.ツールTToolStripMenuItem.Size = new System.Drawing.Size( 74, 22 );
+			this.ツールTToolStripMenuItem.Text = "ツール(&T)";
 			//
 			// 一括整形ToolStripMenuItem
 			//
@@ -312,18 +312,18 @@ namespace Melnovan.CBrush {
 			// ヘルプHToolStripMenuItem
 			//
 			this.ヘルプHToolStripMenuItem.DropDownItems.AddRange( new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripMenuItem4,
+            this.ホームページを開くHToolStripMenuItem,
             this.バージョン情報AToolStripMenuItem} );
 			this.ヘルプHToolStripMenuItem.Name = "ヘルプHToolStripMenuItem";
 			this.ヘルプHToolStripMenuItem.Size = new System.Drawing.Size( 75, 22 );
 			this.ヘルプHToolStripMenuItem.Text = "ヘルプ(&H)";
 			//
-			// toolStripMenuItem4
+			// ホームページを開くHToolStripMenuItem
 			//
-			this.toolStripMenuItem4.Name = "toolStripMenuItem4";
-			this.toolStripMenuItem4.Size = new System.Drawing.Size( 203, 22 );
-			this.toolStripMenuItem4.Text = "ホームページを開く(&H)";
-			this.toolStripMenuItem4.Click += new System.EventHandler( OnHomeClick );
+			this.ホームページを開くHToolStripMenuItem.Name = "ホームページを開くHToolStripMenuItem";
+			this.ホームページを開くHToolStripMenuItem.Size = new System.Drawing.Size( 203, 22 );
+			this.ホームページを開くHToolStripMenuItem.Text = "ホームページを開く(&H)";
+			this.ホームページを開くHToolStripMenuItem.Click += new System.EventHandler( OnHomeClick );
 			//
 			// バージョン情報AToolStripMenuItem
 			//
@@ -339,7 +339,7 @@ namespace Melnovan.CBrush {
 			// toolStrip
 			//
 			this.toolStrip.Items.AddRange( new System.Windows.Forms.ToolStripItem[] {
-            this.toolStripButton1,
+            this.openButton,
             this.saveButton,
             this.undoButton,
             this.redoButton} );
@@ -349,15 +349,15 @@ namespace Melnovan.CBrush {
 			this.toolStrip.TabIndex = 3;
 			this.toolStrip.Text = "toolStrip1";
 			//
-			// toolStripButton1
+			// openButton
 			//
-			this.toolStripButton1.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
-			this.toolStripButton1.Image = ((System.Drawing.Image)(resources.GetObject( "toolStripButton1.Image" )));
-			this.toolStripButton1.ImageTransparentColor = System.Drawing.Color.Red;
-			this.toolStripButton1.Name = "toolStripButton1";
-			this.toolStripButton1.Size = new System.Drawing.Size(23, 22);
-			this.toolStripButton1.Text = "ソースファイルを開く";
-			this.toolStripButton1.Click += new System.EventHandler(OnOpenClick);
+			this.openButton.DisplayStyle = System.Windows.Forms.ToolStripItemDisplayStyle.Image;
+			this.openButton.Image = ((System.Drawing.Image)(resources.GetObject( "openButton.Image" )));
+			this.openButton.ImageTransparentColor = System.Drawing.Color.Red;
+			this.openButton.Name = "openButton";
+			this.openButton.Size = new System.Drawing.Size(23, 22);
+			this.openButton.Text = "ソースファイルを開く";
+			this.openButton.Click += new System.EventHandler(OnOpenClick);
 			//
 			// saveButton
 			//
@@ -398,7 +398,7 @@ namespace Melnovan.CBrush {
 			this.timer.Interval = 1000;
 			this.timer.Tick += new System.EventHandler( OnTick );
 			//
-			// Main
+			// MainForm
 			//
 			this.AutoScaleDimensions = new System.Drawing.SizeF( 6F, 12F );
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -439,29 +439,29 @@ namespace Melnovan.CBrush {
 		private System.Windows.Forms.ToolStripMenuItem バージョン情報AToolStripMenuItem;
 		private System.Windows.Forms.OpenFileDialog openFileDialog;
 		private System.Windows.Forms.SplitContainer vSplit;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem1;
+		private System.Windows.Forms.ToolStripMenuItem 編集EToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem undoItem;
 		private System.Windows.Forms.ToolStrip toolStrip;
 		private HistoryBox historyBox;
 		private SourcePanel panel;
 		private System.Windows.Forms.Label historyLabel;
 		private System.Windows.Forms.Label treeLabel;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem2;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem3;
+		private System.Windows.Forms.ToolStripMenuItem マクロMToolStripMenuItem;
+		private System.Windows.Forms.ToolStripMenuItem 表示VToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem 普通ToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem 概観ToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem addMacroItem;
 		private System.Windows.Forms.ToolStripMenuItem editMacroItem;
 		private System.Windows.Forms.ToolStripMenuItem deleteMacroItem;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem4;
-		private System.Windows.Forms.ToolStripButton toolStripButton1;
+		private System.Windows.Forms.ToolStripMenuItem ホームページを開くHToolStripMenuItem;
+		private System.Windows.Forms.ToolStripButton openButton;
 		private System.Windows.Forms.ToolStripButton saveButton;
 		private System.Windows.Forms.ToolStripButton undoButton;
 		private System.Windows.Forms.ToolStripButton redoButton;
 		private System.Windows.Forms.ToolStripMenuItem clearHistoryItem;
 		private System.Windows.Forms.ToolStripMenuItem redoItem;
 		private System.Windows.Forms.Timer timer;
-		private System.Windows.Forms.ToolStripMenuItem toolStripMenuItem5;
+		private System.Windows.Forms.ToolStripMenuItem ツールTToolStripMenuItem;
 		private System.Windows.Forms.ToolStripMenuItem 一括整形ToolStripMenuItem;
 		#endregion
 	}

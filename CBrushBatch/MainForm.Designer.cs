@@ -13,15 +13,15 @@ partial class MainForm {
 	private void InitializeComponent(){
 		System.ComponentModel.ComponentResourceManager resources=new System.ComponentModel.ComponentResourceManager(typeof(MainForm));
 		this.execButton=new System.Windows.Forms.Button();
-		this.label1=new System.Windows.Forms.Label();
+		this.pathLabel=new System.Windows.Forms.Label();
 		this.pathBox=new System.Windows.Forms.TextBox();
 		this.folderBrowserDialog=new System.Windows.Forms.FolderBrowserDialog();
-		this.label2=new System.Windows.Forms.Label();
+		this.listLabel=new System.Windows.Forms.Label();
 		this.folderButton=new System.Windows.Forms.Button();
-		this.label3=new System.Windows.Forms.Label();
+		this.extLabel=new System.Windows.Forms.Label();
 		this.extBox=new System.Windows.Forms.ComboBox();
 		this.listView=new System.Windows.Forms.ListView();
-		this.columnHeader1=new System.Windows.Forms.ColumnHeader();
+		this.nameColumn=new System.Windows.Forms.ColumnHeader();
 		this.SuspendLayout();
 		//
 		// execButton
@@ -35,14 +35,14 @@ partial class MainForm {
 		this.execButton.UseVisualStyleBackColor=true;
 		this.execButton.Click+=new System.EventHandler(this.OnExec);
 		//
-		// label1
+		// pathLabel
 		//
-		this.label1.AutoSize=true;
-		this.label1.Location=new System.Drawing.Point(12,9);
-		this.label1.Name="label1";
-		this.label1.Size=new System.Drawing.Size(68,12);
-		this.label1.TabIndex=0;
-		this.label1.Text="ソースフォルダ";
+		this.pathLabel.AutoSize=true;
+		this.pathLabel.Location=new System.Drawing.Point(12,9);
+		this.pathLabel.Name="pathLabel";
+		this.pathLabel.Size=new System.Drawing.Size(68,12);
+		this.pathLabel.TabIndex=0;
+		this.pathLabel.Text="ソースフォルダ";
 		//
 		// pathBox
 		//
@@ -59,14 +59,14 @@ partial class MainForm {
 		//
 		this.folderBrowserDialog.ShowNewFolderButton=false;
 		//
-		// label2
+		// listLabel
 		//
-		this.label2.AutoSize=true;
-		this.label2.Location=new System.Drawing.Point(10,117);
-		this.label2.Name="label2";
-		this.label2.Size=new System.Drawing.Size(32,12);
-		this.label2.TabIndex=5;
-		this.label2.Text="ブラシ";
+		this.listLabel.AutoSize=true;
+		this.listLabel.Location=new System.Drawing.Point(10,117);
+		this.listLabel.Name="listLabel";
+		this.listLabel.Size=new System.Drawing.Size(32,12);
+		this.listLabel.TabIndex=5;
+		this.listLabel.Text="ブラシ";
 		//
 		// folderButton
 		//
@@ -79,14 +79,14 @@ partial class MainForm {
 		this.folderButton.UseVisualStyleBackColor=true;
 		this.folderButton.Click+=new System.EventHandler(this.OnFolderClick);
 		//
-		// label3
+		// extLabel
 		//
-		this.label3.AutoSize=true;
-		this.label3.Location=new System.Drawing.Point(12,63);
-		this.label3.Name="label3";
-		this.label3.Size=new System.Drawing.Size(41,12);
-		this.label3.TabIndex=3;
-		this.label3.Text="拡張子";
+		this.extLabel.AutoSize=true;
+		this.extLabel.Location=new System.Drawing.Point(12,63);
+		this.extLabel.Name="extLabel";
+		this.extLabel.Size=new System.Drawing.Size(41,12);
+		this.extLabel.TabIndex=3;
+		this.extLabel.Text="拡張子";
 		//
 		// extBox
 		//
@@ -106,7 +106,7 @@ partial class MainForm {
 		this.listView.Anchor=System.Windows.Forms.AnchorStyles.Top|System.Windows.Forms.AnchorStyles.Bottom|System.Windows.Forms.AnchorStyles.Left|System.Windows.Forms.AnchorStyles.Right;
 		this.listView.CheckBoxes=true;
 		this.listView.Columns.AddRange(new System.Windows.Forms.ColumnHeader[]{
-			this.columnHeader1});
+			this.nameColumn});
 		this.listView.HeaderStyle=System.Windows.Forms.ColumnHeaderStyle.None;
 		this.listView.Location=new System.Drawing.Point(12,132);
 		this.listView.MultiSelect=false;
@@ -117,9 +117,9 @@ partial class MainForm {
 		this.listView.View=System.Windows.Forms.View.Details;
 		this.listView.ItemChecked+=new System.Windows.Forms.ItemCheckedEventHandler(this.OnItemChecked);
 		//
-		// columnHeader1
+		// nameColumn
 		//
-		this.columnHeader1.Width=256;
+		this.nameColumn.Width=256;
 		//
 		// MainForm
 		//
@@ -128,11 +128,11 @@ partial class MainForm {
 		this.ClientSize=new System.Drawing.Size(304,443);
 		this.Controls.Add(this.listView);
 		this.Controls.Add(this.extBox);
-		this.Controls.Add(this.label3);
+		this.Controls.Add(this.extLabel);
 		this.Controls.Add(this.folderButton);
-		this.Controls.Add(this.label2);
+		this.Controls.Add(this.listLabel);
 		this.Controls.Add(this.pathBox);
-		this.Controls.Add(this.label1);
+		this.Controls.Add(this.pathLabel);
 		this.Controls.Add(this.execButton);
 		this.Icon=((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
 		this.Name="MainForm";
@@ -143,14 +143,14 @@ partial class MainForm {
 	}
 
 	private System.Windows.Forms.Button execButton;
-	private System.Windows.Forms.Label label1;
+	private System.Windows.Forms.Label pathLabel;
 	private System.Windows.Forms.TextBox pathBox;
 	private System.Windows.Forms.FolderBrowserDialog folderBrowserDialog;
-	private System.Windows.Forms.Label label2;
+	private System.Windows.Forms.Label listLabel;
 	private System.Windows.Forms.Button folderButton;
-	private System.Windows.Forms.Label label3;
+	private System.Windows.Forms.Label extLabel;
 	private System.Windows.Forms.ComboBox extBox;
 	private System.Windows.Forms.ListView listView;
-	private System.Windows.Forms.ColumnHeader columnHeader1;
+	private System.Windows.Forms.ColumnHeader nameColumn;
 }
 }

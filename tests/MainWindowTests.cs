@@ -98,7 +98,7 @@ public class MainWindowTests : IDisposable
             Run.Field<ComboBox>(dialog, "fileNameComboBox").Text = path;
             Run.Field<Button>(dialog, "openSaveButton").PerformClick();
         });
-        Item<ToolStripButton>("toolStripButton1").PerformClick();
+        Item<ToolStripButton>("openButton").PerformClick();
         Assert.Equal("m.c - CBrush", form.Text);
         Assert.Equal(Source, Painted());
         Assert.Equal(new[] { 1, 2, 3, 4 }, Enumerable.Range(0, 4).Select(Run.Field<ColorStrMap>(Panel, "map").GetNo));
@@ -216,7 +216,7 @@ public class MainWindowTests : IDisposable
         form.Open(path);
         Click("代入の空白");
         Click("returnの括弧除去");
-        ToolStripMenuItem menu = Item<ToolStripMenuItem>("toolStripMenuItem2");
+        ToolStripMenuItem menu = Item<ToolStripMenuItem>("マクロMToolStripMenuItem");
         Run.Raise(menu, "OnDropDownShow", EventArgs.Empty);
         Run.OnDialog(f => { Run.Control<TextBox>(f, "nameBox").Text = "整形"; f.AcceptButton.PerformClick(); });
         Item<ToolStripMenuItem>("addMacroItem").PerformClick();
