@@ -80,11 +80,11 @@ namespace Melnovan.CBrush
 
         private void Reset(int cx, int cy)
         {
-            float rate1 = (float)(cx - leftMargin - AutoScrollPosition.X) / paperWidth;
-            float rate2 = (float)(cy - padding*2 - AutoScrollPosition.Y) / paperHeight;
+            float rateX = (float)(cx - leftMargin - AutoScrollPosition.X) / paperWidth;
+            float rateY = (float)(cy - padding*2 - AutoScrollPosition.Y) / paperHeight;
             Reset();
-            SetVScroll((int)(rate2 * paperHeight) + padding*2 - cy);
-            SetHScroll((int)(rate1 * paperWidth) + leftMargin - cx);
+            SetVScroll((int)(rateY * paperHeight) + padding*2 - cy);
+            SetHScroll((int)(rateX * paperWidth) + leftMargin - cx);
         }
 
         private void Reset()
