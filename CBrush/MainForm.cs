@@ -152,7 +152,9 @@ namespace Melnovan.CBrush {
 		private void OnDragDrop(object sender, DragEventArgs arg) {
 			try {
 				string[] files = (string[])arg.Data.GetData("FileDrop");
-				Open(files[0]);
+				if (!Open(files[0])) {
+					MessageBox.Show("ソースファイルからの読み込みでエラーが発生しました!");
+				}
 			} catch (Exception) {
 			}
 		}
@@ -193,7 +195,9 @@ namespace Melnovan.CBrush {
 			if (ret != DialogResult.Yes) {
 				return;
 			}
-			Open(file.FullName);
+			if (!Open(file.FullName)) {
+				MessageBox.Show("ソースファイルからの読み込みでエラーが発生しました!");
+			}
 		}
 		private void OnIndexChange(object sender, EventArgs arg) {
 			List<Line> lines = historyBox.Selected;

@@ -67,6 +67,7 @@ namespace Melnovan.CBrush {
       // 	ロード時およびフォントの変更時に各種の測定を行う
       private void OnFontChange(Object sender, EventArgs arg) {
          Graphics g = CreateGraphics();
+         if (SmallFont != null) { SmallFont.Dispose(); }
          SmallFont = new Font(Font.FontFamily, Font.Size*0.8f, Font.Unit);
          // 	行番号の表示に使われるフォント
          leftMargin = (int)Math.Ceiling(g.MeasureString("00000", SmallFont).Width);
@@ -82,6 +83,7 @@ namespace Melnovan.CBrush {
          // 	linePitch は文字高＋2ピクセル
          charPitch = g.MeasureString("##", Font).Width-g.MeasureString("#", Font).Width;
          // 	charPitch は半角文字の幅
+         g.Dispose();
       }
 
       // 	仮想キーイベントへの対応
@@ -252,6 +254,7 @@ namespace Melnovan.CBrush {
             g.FillRectangle(brush, leftMargin+paperWidth, margin, 10000, paperHeight);
             g.FillRectangle(Brushes.White, leftMargin, margin, paperWidth, paperHeight);
          }
+         brush.Dispose();
       }
 
       // AutoScrollPosition への波状的な変化

@@ -220,6 +220,7 @@ namespace Melnovan.CBrush
                 }
                 dirty[i] = true;
             }
+            brush.Dispose();
             timer.Start();
         }
 

@@ -118,7 +118,7 @@ namespace Melnovan.CBrush
                         case ParseState.SingleQuote:
                         case ParseState.DoubleQuote:
                             int n = c;
-                            body.Append("\\x");
+                            body.Append('\\');
                             body.Append((char)((n >> 6) + '0'));
                             body.Append((char)(((n >> 3) & 7) + '0'));
                             body.Append((char)((n & 7) + '0'));

@@ -104,11 +104,17 @@ public class MainWindowTests : IDisposable
         Assert.Equal(new[] { 1, 2, 3, 4 }, Enumerable.Range(0, 4).Select(Run.Field<ColorStrMap>(Panel, "map").GetNo));
 
         string other = Path.Combine(Path.GetDirectoryName(path), "n.c");
-        File.WriteAllText(other, "#define A \\\n  1\n");
+        File.WriteAllText(other, "#define A \\\n  1\ns = \"\x1b\";\n");
         Run.Raise(Panel, "OnDragDrop", new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { other }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
         Assert.Equal("n.c - CBrush", form.Text);
-        Assert.Equal("#define A \\\n  1", Painted());
+        Assert.Equal("#define A \\\n  1\ns = \"\\033\";", Painted());
         Assert.Equal(0, Run.Field<ColorStrMap>(Panel, "map").GetNo(1));
+
+        bool shown = false;
+        Run.OnDialog(f => { shown = true; f.Close(); });
+        Run.Raise(Panel, "OnDragDrop", new DragEventArgs(new DataObject(DataFormats.FileDrop, new[] { path + ".none" }), 0, 0, 0, DragDropEffects.Copy, DragDropEffects.Copy));
+        Assert.True(shown);     // 読めないファイルはエラーを出し、表示はそのまま
+        Assert.Equal("n.c - CBrush", form.Text);
     }
 
     [Fact]
