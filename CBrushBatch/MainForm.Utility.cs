@@ -15,6 +15,7 @@ partial class MainForm : Form {
 		ListViewItem item=grp.Items[name];
 		if( item==null ){
 			item=new ListViewItem(name,name);
+			item.Name=name;
 			item.Group=grp;
 			listView.Items.Add(item);
 		}

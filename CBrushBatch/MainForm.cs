@@ -68,6 +68,7 @@ partial class MainForm : Form {
 		}
 		if( wildcards.Count<=0 ) wildcards.Add("*.*");
 		Task task=new Task(root,wildcards);
+		if( task.Root==null ){ pathBox.Focus(); return; }
 		foreach( IBrush brush in utility.AnonymousBrush ){
 			task.Add(brush);
 		}

@@ -15,7 +15,7 @@ namespace Melnovan.CBrush {
 			
 			for(int i= 0; i< args.Length; ++i) {
 				string v = args[i];
-				if(v[0] == '-') {
+				if(v.Length > 0 && v[0] == '-') {
 					switch(v) {
 					case "-e":
 						if(i + 1 >= args.Length) {
@@ -74,8 +74,16 @@ namespace Melnovan.CBrush {
 
 		static void Batch(string path, List<string> ext, List<string> list) {
 			Task task = new Task(path, ext);
+			if(task.Root == null) {
+				Console.WriteLine("指定のフォルダが正しくありません!");
+				return;
+			}
 			BrushUtility utl = new BrushUtility();
-			utl.Load();
+			string s = utl.Load();
+			if(s != null) {
+				Console.WriteLine(s);
+				return;
+			}
 
 			foreach(IBrush b in utl.AnonymousBrush) {
 				task.Add(b);
@@ -252,12 +260,12 @@ namespace Melnovan.CBrush {
 		public readonly Dictionary<string, IBrush> Brushes = new Dictionary<string, IBrush>();
 		public readonly List<IBrush> AnonymousBrush = new List<IBrush>();
 
-		public void Load() {
+		public string Load() {
 			string fname = Path.Combine(Application.StartupPath, "CBrushMacro.xml");
 			LoadMacros(fname);
 
 			fname = Path.Combine(Application.StartupPath, "CBrushMenu.xml");
-			LoadBrushes(fname);
+			return LoadBrushes(fname);
 		}
 
 		public string LoadBrushes(string path) {

@@ -99,7 +99,7 @@ static class TextLineConverter{
 					switch( state ){
 						case ParseState.SingleQuote:
 						case ParseState.DoubleQuote:
-							body.Append("\\x");
+							body.Append('\\');
 							body.Append((char)((c>>6)+0x30));
 							body.Append((char)(((c>>3)&7)+0x30));
 							body.Append((char)((c&7)+0x30));

@@ -36,9 +36,10 @@ public class BatchTests
     public void CommandLine_FormatsMatchingFilesInPlace()
     {
         string dir = Folder();
+        File.WriteAllText(Path.Combine(dir, "sub", "b.c"), "int f(){return (\"\x1b\");}\n");
         string output = Batch(dir, "-e", "*.c", "-b", "returnの括弧除去", "-b", "代入の空白");
         Assert.Equal("int main(){\nx = 1;\nreturn 0;\n}\n", File.ReadAllText(Path.Combine(dir, "a.c")).TrimStart('\uFEFF'));
-        Assert.Equal("int f(){return 1;}\n", File.ReadAllText(Path.Combine(dir, "sub", "b.c")).TrimStart('\uFEFF'));
+        Assert.Equal("int f(){return \"\\033\";}\n", File.ReadAllText(Path.Combine(dir, "sub", "b.c")).TrimStart('\uFEFF'));
         Assert.Equal("int main(){\nx=1;\nreturn (0);\n}\n", File.ReadAllText(Path.Combine(dir, "a.c.bak")));
         Assert.Equal("x=1;\n", File.ReadAllText(Path.Combine(dir, "c.txt")));
         Assert.Contains(Path.Combine(dir, "a.c") + "\n整形しました。", output);
@@ -46,10 +47,17 @@ public class BatchTests
     }
 
     [Fact]
-    public void CommandLine_UnknownBrush_ChangesNoFile()
+    public void CommandLine_Errors_ChangeNoFile()
     {
         string dir = Folder();
         Assert.Equal("指定のブラシが見つかりませんでした!\n", Batch(dir, "-e", "*.c", "-b", "代入の空白", "-b", "無いブラシ"));
+        Assert.Equal("指定のフォルダが正しくありません!\n", Batch("", "-e", "*.c", "-b", "代入の空白"));
+        File.Move(Run.Menu, Run.Menu + ".off");
+        try {
+            Assert.Equal(Run.Menu + "が見つかりません!\n", Batch(dir, "-e", "*.c", "-b", "代入の空白"));
+        } finally {
+            File.Move(Run.Menu + ".off", Run.Menu);
+        }
         Assert.Equal("int main(){\nx=1;\nreturn (0);\n}\n", File.ReadAllText(Path.Combine(dir, "a.c")));
     }
 
@@ -74,7 +82,9 @@ public class BatchTests
         string dir = Folder();
         using (BatchForm form = new BatchForm()) {
             Run.Field<BrushUtility>(form, "utility").LoadBrushes(Run.Menu);
+            Run.Field<BrushUtility>(form, "utility").LoadBrushes(Run.Menu);     // 同じ名前は項目を置き換える
             ListView list = Run.Control<ListView>(form, "listView");
+            Assert.Equal(50, list.Items.Count);
             ListViewItem equal = list.Items.Cast<ListViewItem>().First(item => item.Text == "代入の空白");
             Assert.Equal(new[] { "改行", "結合", "空白", "字下げ", "文", "コメント" }, list.Groups.Cast<ListViewGroup>().Select(g => g.Header));
             Assert.Equal("空白", equal.Group.Header);
