@@ -43,6 +43,10 @@ namespace Melnovan.CBrush
                     minPos = e.Pos;
                 }
             }
+            if (list != null)
+            {
+                Align(lines, lines.Count - list.Count, list);
+            }
             return lines;
         }
 

@@ -235,6 +235,7 @@ namespace Melnovan.CBrush {
                 if (c2 == '\n') {
                     builder.Append(c2);
                     tail = c2;
+                    spaces = 0;
                     continue;
                 }
                 if (spaces > 0) {

@@ -231,7 +231,7 @@ Melnovan.CBrush
 	static void CheckParenthesis(List<Block> stack, int c)
 	{
 	    while (stack.Count > 0) {
-		switch (c % 0xff) {
+		switch (c & 0xff) {
 		case '&':
 		case '|':
 		    {

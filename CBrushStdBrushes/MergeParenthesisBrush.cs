@@ -61,7 +61,7 @@ namespace Melnovan.CBrush
 		    continue;
 		}
 		if (c == right) {
-		    int n = 0;
+		    int n = lines.Count;
 		    if (stack.Count > 0) {
 			n = stack[0];
 			stack.RemoveAt(0);

@@ -23,6 +23,7 @@ public class StandardBrushTests
     [InlineData("左括弧を行末へ", "if (a)\n{\n    x;\n}", "if (a) {\n    x;\n}")]
     [InlineData("文の結合", "x = a + // c\n    b;\ny;", "x = a + /* c*/\n    b;\ny;")]
     [InlineData("括弧内の結合", "f(a, // x\n  b);", "f(a, /* x*/\n  b);")]
+    [InlineData("括弧内の結合", "x; // c\n  y;\n);", "x; // c\n  y;\n);")]     // 対の無い「)」
     [InlineData("折り返しの展開", "x = a + \\\n    b;\n#define A \\\n  1", "x = a + b;\n#define A \\\n  1")]
     [InlineData("空行の整理", "a;\n\n\nb; {\n\nx;\n\n}\n", "a;\n\nb; {\nx;\n}")]
     // 空白
@@ -44,7 +45,9 @@ public class StandardBrushTests
     [InlineData("プリプロセッサの字下げ", "  #include <a.h>\n  x;", "#include <a.h>\n  x;")]
     [InlineData("行幅の調整", "    result = function_name(argument_number_one, argument_number_two, argument_number_three);",
                 "    result = function_name(argument_number_one,\n        argument_number_two, argument_number_three);")]
-    [InlineData("代入の位置揃え", "a = 1;\nbbb = 2;\nif (x) y = 1;", "a   = 1;\nbbb = 2;\nif (x) y = 1;")]
+    [InlineData("行幅の調整", "    ok = first_value_name < second_value_name && third_value_name > fourth_value_name_here;",
+                "    ok = first_value_name < second_value_name\n        && third_value_name > fourth_value_name_here;")]
+    [InlineData("代入の位置揃え", "a = 1;\nbbb = 2;\nif (x) y = 1;\nc = 1;\ndd = 2;", "a   = 1;\nbbb = 2;\nif (x) y = 1;\nc  = 1;\ndd = 2;")]
     // 文
     [InlineData("実行部の括弧付け", "if (a) x = f(1);\nif (b) break;\nfor (;;) if (c) d;",
                 "if (a) { x = f(1); }\nif (b) break;\nfor (;;) if (c) d;")]
